@@ -125,10 +125,11 @@ public class Scene
 	// As in NGUI, hidden and disabled buttons take no click, and the lock window lies over Play.
 	string Click(string name)
 	{
-		UIButton button = buttons[name].button.GetComponent<UIButton>();
-		if (buttons[name].button.activeInHierarchy && (button == null || button.isEnabled) && !(name == "Play" && main.winLock.activeInHierarchy))
+		(GameObject target, Action click) = buttons[name];
+		UIButton button = target.GetComponent<UIButton>();
+		if (target.activeInHierarchy && (button == null || button.isEnabled) && !(name == "Play" && main.winLock.activeInHierarchy))
 		{
-			buttons[name].click();
+			click();
 		}
 		return Status();
 	}
@@ -150,10 +151,15 @@ public class Scene
 	{
 		for (int i = 0; i < Math.Round(seconds / Time.unscaledDeltaTime); i++)
 		{
-			objects.Where(o => o.activeInHierarchy).ToList().ForEach(o => o.SendMessage("Update"));
-			objects.Where(o => o.activeInHierarchy).ToList().ForEach(o => o.SendMessage("LateUpdate"));
+			Frame("Update");
+			Frame("LateUpdate");
 		}
 		return Status();
+	}
+
+	void Frame(string message)
+	{
+		objects.Where(o => o.activeInHierarchy).ToList().ForEach(o => o.SendMessage(message));
 	}
 
 	public string Status()
