@@ -5,7 +5,7 @@ public class TerrainBuilder : MonoBehaviour {
 
 	public Terrain terr;
 
-	float k;
+	float slope;
 
 	public float SlopeThreshold;
 
@@ -55,23 +55,23 @@ public class TerrainBuilder : MonoBehaviour {
 
 	[ContextMenu("Zxc333")]
 	public void PaintBySlope(){
-		int j = 512;
+		int size = 512;
 
-		float[,,] alphamaps = terr.terrainData.GetAlphamaps (0, 0, j, j);
+		float[,,] alphamaps = terr.terrainData.GetAlphamaps (0, 0, size, size);
 
-		for (int i = 0; i < j; i++) {
-			for (int q = 0; q < j; q++) {
+		for (int i = 0; i < size; i++) {
+			for (int q = 0; q < size; q++) {
 				// Normal is sampled at normalized coordinates, with q along x and i along y,
 				// matching alphamap [row, column] order.
 				Vector3 normal = terr.terrainData.GetInterpolatedNormal (q / 512f, i / 512f);
 
-				k = Vector3.Dot (normal.normalized, Vector3.up);
+				slope = Vector3.Dot (normal.normalized, Vector3.up);
 
 				 // Cells already carrying any weight on layer 2 are left untouched.
 				 if (alphamaps [i, q, 2] != 0)continue;
 					// A dot product with up near 1 means flat ground, which gets layer 0; steeper
 					// cells get layer 1.
-					if (k >= SlopeThreshold) {
+					if (slope >= SlopeThreshold) {
 					alphamaps [i, q, 0] = 1f;
 					alphamaps [i, q, 1] = 0f;
 					alphamaps [i, q, 2] = 0f;
@@ -88,11 +88,11 @@ public class TerrainBuilder : MonoBehaviour {
 	}
 	[ContextMenu("Zxc444")]
 	public void PaintDiagonalLine(){
-		int j = 512;
+		int size = 512;
 
-		float[,,] alphamaps = terr.terrainData.GetAlphamaps (0, 0, j, j);
+		float[,,] alphamaps = terr.terrainData.GetAlphamaps (0, 0, size, size);
 
-		for (int i = 0; i < j-2; i++) {
+		for (int i = 0; i < size-2; i++) {
 			alphamaps [i, i, 0] =0;
 			alphamaps [i, i, 1] = 1f;
 			alphamaps [i, i, 2] = 0f;
@@ -116,9 +116,9 @@ public class TerrainBuilder : MonoBehaviour {
 		terr.terrainData.treeInstances = new TreeInstance[]{
 		};
 
-		int j = 512;
-		for (int i = 0; i < j; i++) {
-			for (int q = 0; q < j; q++) {
+		int size = 512;
+		for (int i = 0; i < size; i++) {
+			for (int q = 0; q < size; q++) {
 				float roll=	Random.Range (0, 20);
 				if (roll == 0) {
 
