@@ -113,7 +113,7 @@ public class GameScript : MonoBehaviour
 		{
 			// The car-to-checkpoint direction is applied from the arrow's own position, so the
 			// arrow can sit anywhere.
-			arrow.LookAt(arrow.transform.position + (curCheckoint.transform.position - curGameItem.transform.position));
+			arrow.LookAt(arrow.position + (curCheckoint.transform.position - curGameItem.transform.position));
 		}
 	}
 

@@ -141,6 +141,6 @@ public class TerrainBuilder : MonoBehaviour {
 			}
 		}
 
-		Debug.Log(terr.terrainData.treeInstanceCount + string.Empty);
+		Debug.Log(terr.terrainData.treeInstanceCount);
 	}
 }
