@@ -21,17 +21,17 @@ public class GameScript : MonoBehaviour
 
 	[Header("Score")]
 	public UILabel scoreLabel;
-	float __score;
+	float _score;
 	public float score
 	{
 		get
 		{
-			return __score;
+			return _score;
 		}
 		set
 		{
-			__score = value;
-			scoreLabel.text = ((int)__score).ToString();
+			_score = value;
+			scoreLabel.text = ((int)_score).ToString();
 		}
 	}
 

@@ -11,17 +11,17 @@ public class MainScript : MonoBehaviour
 
 	[Header("Money")]
 	public UILabel labelMoney;
-	int __money;
+	int _money;
 	public int money
 	{
 		get
 		{
-			return __money;
+			return _money;
 		}
 		set
 		{
 			// Every assignment refreshes the label and writes the total to PlayerPrefs.
-			__money = value;
+			_money = value;
 			labelMoney.text = money.ToString();
 			PlayerPrefs.SetInt("MONEY", money);
 		}
